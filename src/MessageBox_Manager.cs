@@ -331,11 +331,10 @@ public class MessageBox_Manager : MonoBehaviour
 		int Index_PositionCentral_x      = AdventureData.Instance.C_CharaData.Index_PositionCentral;
 		int Index_PositionRight_x        = AdventureData.Instance.C_CharaData.Index_PositionRight;
 
-		// Every y index is taken from the column after the left x column, so all three positions
-		// share that y value.
+		// Each y index is the column after its own x column.
 		int Index_PositionLeft_y         = AdventureData.Instance.C_CharaData.Index_PositionLeft  + 1;
-		int Index_PositionCentral_y      = AdventureData.Instance.C_CharaData.Index_PositionLeft  + 1;
-		int Index_PositionRight_y        = AdventureData.Instance.C_CharaData.Index_PositionLeft  + 1;
+		int Index_PositionCentral_y      = AdventureData.Instance.C_CharaData.Index_PositionCentral  + 1;
+		int Index_PositionRight_y        = AdventureData.Instance.C_CharaData.Index_PositionRight  + 1;
 
 		int Index_ReverseLeft            = AdventureData.Instance.C_CharaData.Index_ReverseLeft;
 		int Index_ReverseCentral         = AdventureData.Instance.C_CharaData.Index_ReverseCentral;
@@ -664,13 +663,6 @@ public class MessageBox_Manager : MonoBehaviour
 		int m_TextArrayIndex = -1
 	)
 	{
-		// -1 keeps the current page index; any other value resumes from that page. Init_TextData
-		// below sets the index back to 0 in either case.
-		if(-1 != m_TextArrayIndex)
-		{
-			TextArrayIndex = m_TextArrayIndex;
-		}
-
 		if(null != goMessageBoxParent)
 		{
 			goMessageBoxParent.SetActive(true);
@@ -684,6 +676,13 @@ public class MessageBox_Manager : MonoBehaviour
 
 		try{
 			Init_TextData(AdventureData.Instance.C_Text.CsvData[SearchCommand_Index,AdventureData.Instance.C_Text.Index_Text]);
+
+			// -1 keeps the first page; any other value resumes from that page.
+			if(-1 != m_TextArrayIndex)
+			{
+				TextArrayIndex = m_TextArrayIndex;
+				Set_TextData();
+			}
 		}
 		catch(System.IndexOutOfRangeException)
 		{
@@ -855,8 +854,7 @@ public class MessageBox_Manager : MonoBehaviour
 		}
 
 		// The speaking slot gets full brightness (255) and top sorting 3, and the others are
-		// dimmed to 150. Sorting layer is written only for the left slot; centre and right receive
-		// brightness only.
+		// dimmed to 150.
 		byte setByte = (byte)0;
 		int SortingLayer = 0;
 		if(null != C_ObjCharacter.CharaLeft)
@@ -889,6 +887,7 @@ public class MessageBox_Manager : MonoBehaviour
 				setByte = (byte)150;
 				SortingLayer = 2;
 			}
+			C_ObjCharacter.CharaCentral.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingLayerName = SortingLayer;
 			C_ObjCharacter.CharaCentral.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = ("C" == C_ObjCharacter.CharaInstPos) ? (byte)255 : (byte)150;
 		}
 
@@ -906,6 +905,7 @@ public class MessageBox_Manager : MonoBehaviour
 				setByte = (byte)150;
 				SortingLayer = 1;
 			}
+			C_ObjCharacter.CharaRight.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingLayerName = SortingLayer;
 			C_ObjCharacter.CharaRight.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = ("R" == C_ObjCharacter.CharaInstPos) ? (byte)255 : (byte)150;
 		}
 
@@ -1054,6 +1054,11 @@ public class MessageBox_Manager : MonoBehaviour
 
 	private void SendMessage_Event()
 	{
+		if(null != goTarget)
+		{
+			goTarget.SendMessage(stFunctionName);
+		}
+
 		Vi_SendMessage_Event();
 	}
 

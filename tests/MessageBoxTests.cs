@@ -6,6 +6,16 @@ using Xunit;
 
 public class MessageBoxTests
 {
+	public class EndReceiver : MonoBehaviour
+	{
+		public int Count = 0;
+
+		void OnTextEnd()
+		{
+			Count++;
+		}
+	}
+
 	// The scene as the example builds it, after its first frame.
 	private static MessageBox_Start Start(string m_SearchCommandTag, bool m_PlayTextAnimation = true, int m_StartTextArrayIndex = -1)
 	{
@@ -151,5 +161,40 @@ public class MessageBoxTests
 			Console.SetOut(console);
 		}
 		Assert.Contains("TextView IndexOutOfRangeException", log.ToString());
+	}
+
+	[Fact]
+	public void EndEventCallsTheFunctionSetOnTheTarget()
+	{
+		MessageBox_Start box = Start("Scene1");
+		EndReceiver receiver = new GameObject("Receiver").AddComponent<EndReceiver>();
+		box.Set_SendMessage(receiver.gameObject, "OnTextEnd");
+		box.Event_Skip();
+		Assert.Equal(1, receiver.Count);
+
+		box.Set_SendMessage_Init();
+		box.Event_Skip();
+		Assert.Equal(1, receiver.Count);
+	}
+
+	[Fact]
+	public void CentreAndRightSpeakersStandAtTheirOwnYInFront()
+	{
+		MessageBox_Start box = Start("Scene2", false);
+		GameObject centre = box.C_ObjCharacter.CharaCentral;
+		Assert.Equal(-0.3f, centre.transform.localPosition.y);
+		Assert.Equal(3, Sprite(centre).SortingOrder);
+
+		box.Event_Tap();
+		box.Event_Tap();
+		Assert.Equal(-1.2f, box.C_ObjCharacter.CharaRight.transform.localPosition.y);
+		Assert.Equal(3, Sprite(box.C_ObjCharacter.CharaRight).SortingOrder);
+		Assert.Equal(2, Sprite(centre).SortingOrder);
+	}
+
+	[Fact]
+	public void PageArgumentResumesTheFirstRowAtThatPage()
+	{
+		Assert.Equal("……寒くない?", Start("Scene2", false, 1).TextJp_Massage.text);
 	}
 }
