@@ -69,11 +69,12 @@ public static class Host
 	//----------------------------------------//
 	public static void Main(string[] m_Args)
 	{
-		MessageBox_Start box = Build(
-			(0 < m_Args.Length) ? m_Args[0] : "Scene1",
-			Array.IndexOf(m_Args, "instant") < 0,
-			(2 < m_Args.Length || (1 < m_Args.Length && "instant" != m_Args[1])) ? int.Parse(m_Args[m_Args.Length - 1]) : -1
-		);
+		int page = -1;
+		if(1 < m_Args.Length && "instant" != m_Args[m_Args.Length - 1])
+		{
+			page = int.Parse(m_Args[m_Args.Length - 1]);
+		}
+		MessageBox_Start box = Build((0 < m_Args.Length) ? m_Args[0] : "Scene1", Array.IndexOf(m_Args, "instant") < 0, page);
 
 		BlockingCollection<string> input = new BlockingCollection<string>();
 		new Thread(() =>
