@@ -855,58 +855,58 @@ public class MessageBox_Manager : MonoBehaviour
 
 		// The speaking slot gets full brightness (255) and top sorting 3, and the others are
 		// dimmed to 150.
-		byte setByte = (byte)0;
+		byte setByte = 0;
 		int SortingLayer = 0;
 		if(null != C_ObjCharacter.CharaLeft)
 		{
 			if("L" == C_ObjCharacter.CharaInstPos)
 			{
-				setByte = (byte)255;
+				setByte = 255;
 				SortingLayer = 3;
 			}
 			else
 			{
-				setByte = (byte)150;
+				setByte = 150;
 				SortingLayer = 1;
 			}
 			C_ObjCharacter.CharaLeft.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingLayerName = SortingLayer;
 			C_ObjCharacter.CharaLeft.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = setByte;
 		}
 
-		setByte = (byte)0;
+		setByte = 0;
 		SortingLayer = 0;
 		if(null != C_ObjCharacter.CharaCentral)
 		{
 			if("C" == C_ObjCharacter.CharaInstPos)
 			{
-				setByte = (byte)255;
+				setByte = 255;
 				SortingLayer = 3;
 			}
 			else
 			{
-				setByte = (byte)150;
+				setByte = 150;
 				SortingLayer = 2;
 			}
 			C_ObjCharacter.CharaCentral.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingLayerName = SortingLayer;
-			C_ObjCharacter.CharaCentral.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = ("C" == C_ObjCharacter.CharaInstPos) ? (byte)255 : (byte)150;
+			C_ObjCharacter.CharaCentral.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = setByte;
 		}
 
-		setByte = (byte)0;
+		setByte = 0;
 		SortingLayer = 0;
 		if(null != C_ObjCharacter.CharaRight)
 		{
 			if("R" == C_ObjCharacter.CharaInstPos)
 			{
-				setByte = (byte)255;
+				setByte = 255;
 				SortingLayer = 3;
 			}
 			else
 			{
-				setByte = (byte)150;
+				setByte = 150;
 				SortingLayer = 1;
 			}
 			C_ObjCharacter.CharaRight.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingLayerName = SortingLayer;
-			C_ObjCharacter.CharaRight.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = ("R" == C_ObjCharacter.CharaInstPos) ? (byte)255 : (byte)150;
+			C_ObjCharacter.CharaRight.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = setByte;
 		}
 
 		C_ObjCharacter.CharaInstPos = string.Empty;
