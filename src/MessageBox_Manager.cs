@@ -856,56 +856,56 @@ public class MessageBox_Manager : MonoBehaviour
 		// The speaking slot gets full brightness (255) and top sorting 3, and the others are
 		// dimmed to 150.
 		byte setByte = 0;
-		int SortingLayer = 0;
+		int SortingOrder = 0;
 		if(null != C_ObjCharacter.CharaLeft)
 		{
 			if("L" == C_ObjCharacter.CharaInstPos)
 			{
 				setByte = 255;
-				SortingLayer = 3;
+				SortingOrder = 3;
 			}
 			else
 			{
 				setByte = 150;
-				SortingLayer = 1;
+				SortingOrder = 1;
 			}
-			C_ObjCharacter.CharaLeft.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingLayerName = SortingLayer;
+			C_ObjCharacter.CharaLeft.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingOrder = SortingOrder;
 			C_ObjCharacter.CharaLeft.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = setByte;
 		}
 
 		setByte = 0;
-		SortingLayer = 0;
+		SortingOrder = 0;
 		if(null != C_ObjCharacter.CharaCentral)
 		{
 			if("C" == C_ObjCharacter.CharaInstPos)
 			{
 				setByte = 255;
-				SortingLayer = 3;
+				SortingOrder = 3;
 			}
 			else
 			{
 				setByte = 150;
-				SortingLayer = 2;
+				SortingOrder = 2;
 			}
-			C_ObjCharacter.CharaCentral.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingLayerName = SortingLayer;
+			C_ObjCharacter.CharaCentral.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingOrder = SortingOrder;
 			C_ObjCharacter.CharaCentral.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = setByte;
 		}
 
 		setByte = 0;
-		SortingLayer = 0;
+		SortingOrder = 0;
 		if(null != C_ObjCharacter.CharaRight)
 		{
 			if("R" == C_ObjCharacter.CharaInstPos)
 			{
 				setByte = 255;
-				SortingLayer = 3;
+				SortingOrder = 3;
 			}
 			else
 			{
 				setByte = 150;
-				SortingLayer = 1;
+				SortingOrder = 1;
 			}
-			C_ObjCharacter.CharaRight.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingLayerName = SortingLayer;
+			C_ObjCharacter.CharaRight.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.sortingOrder = SortingOrder;
 			C_ObjCharacter.CharaRight.GetComponent<tk2dSprite_Manager>().tk2d_SpGroup.Color32Brightness = setByte;
 		}
 

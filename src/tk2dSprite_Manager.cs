@@ -7,7 +7,7 @@ public class tk2dSprite_Manager : MonoBehaviour
 		public tk2dSprite Sprite = null;
 
 		// The sorting order of the sprite: a higher one is drawn in front.
-		public int sortingLayerName
+		public int sortingOrder
 		{
 			set { Sprite.SortingOrder = value; }
 		}
